@@ -444,7 +444,6 @@ namespace Ixlelin.Framework.UI
     /// <summary>One HTML page with one POST form holding the screen's parts.</summary>
     public class Window
     {
-        WebPanels _Panels;
         WebLookup _Lookup;
         XForm _Form = new XForm();
         WebCellsPanel _List;
@@ -461,7 +460,8 @@ namespace Ixlelin.Framework.UI
         public XStatus WindowsStatus { get; set; } = new XStatus();
         public List<LogisticException> Exceptions { get; set; } = new List<LogisticException>();
 
-        public void AddPanels(WebPanels panels) { _Panels = panels; }
+        /// <summary>The panels keep themselves in the session (dbTab); the page shows none of their values.</summary>
+        public void AddPanels(WebPanels panels) { }
         public void AddLookUp(WebLookup lookup) { _Lookup = lookup; }
         public void AddWebForm(XForm form) { _Form = form; }
         public void AddWxfPanel(WebCellsPanel list) { _List = list; }
