@@ -12,7 +12,7 @@ dotnet build src/UID02152A.csproj -nologo -v q
 bash setup.sh ixlelin
 mkdir -p $run
 [ -f $run/nginx.pid ] && nginx -c $run/nginx.conf -s stop 2>/dev/null || true
-pkill -f "fastcgi-mono-server4.exe /applications=/:$PWD/web" || true
+pkill -f "fastcgi-mono-server4.exe .*/socket=tcp:127.0.0.1:9000" || true
 sleep 1
 nohup fastcgi-mono-server4 /applications=/:$PWD/web /socket=tcp:127.0.0.1:9000 >$run/fastcgi.log 2>&1 &
 cat >$run/nginx.conf <<CONF
@@ -34,4 +34,6 @@ http {
 }
 CONF
 nginx -c $run/nginx.conf
-echo "UID02152A: http://127.0.0.1:$port/UID02152A.aspx?ZZLiveBlock=LOCAL"
+url="http://127.0.0.1:$port/UID02152A.aspx?ZZLiveBlock=LOCAL"
+for _ in $(seq 60); do curl -sf -o /dev/null "$url" && break; sleep 1; done
+echo "UID02152A: $url"
