@@ -151,7 +151,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows _QueryRows = new QueryRows(Trans);
             _QueryRows.CommandText = objZZQLite.SQLStatement;
-            _QueryRows.Top = 10;
+            _QueryRows.Top = objEventArgs.Top;
             _QueryRows.Open();
 
             Wxf _Wxf = new Wxf();
@@ -222,19 +222,24 @@ namespace Ixlelin.UserPanel
                 case "FIRST":
                     {
                         objRetrieveEntity.OrderBy(@"LANG_CODE", BOOL_ASCE);
+                        objRetrieveEntity.OrderBy(@"STATE_CODE", BOOL_ASCE);
                     }
                     break;
                 case "LAST":
                     {
                         objRetrieveEntity.OrderBy(@"LANG_CODE", !BOOL_ASCE);
+                        objRetrieveEntity.OrderBy(@"STATE_CODE", !BOOL_ASCE);
                     }
                     break;
                 case "NEXT":
                     {
                         if (_Entity.P_DATA == "")
                         {
-                            if (BOOL_ASCE) objCondition.GreaterThan(@"LANG_CODE", _Entity.LANG_CODE);
-                            else objCondition.LessThan(@"LANG_CODE", _Entity.LANG_CODE);
+                            // Within the same language the state code decides, so no state is skipped.
+                            Condition _Other = objCondition.NewCondition();
+                            Condition _Same = objCondition.NewCondition(); _Same.Equals(@"LANG_CODE", _Entity.LANG_CODE);
+                            if (BOOL_ASCE) { _Other.GreaterThan(@"LANG_CODE", _Entity.LANG_CODE); _Same.GreaterThan(@"STATE_CODE", _Entity.STATE_CODE); }
+                            else           { _Other.LessThan(@"LANG_CODE", _Entity.LANG_CODE);    _Same.LessThan(@"STATE_CODE", _Entity.STATE_CODE); }
                         }
                         else
                         {
@@ -242,18 +247,23 @@ namespace Ixlelin.UserPanel
                             else           objCondition.LessThan(@"LANG_CODE", _Entity.P_DATA);
                         }
                         objRetrieveEntity.OrderBy(@"LANG_CODE", BOOL_ASCE);
+                        objRetrieveEntity.OrderBy(@"STATE_CODE", BOOL_ASCE);
                     }
                     break;
                 case "PREV":
                     {
-                        if (!BOOL_ASCE) objCondition.GreaterThan(@"LANG_CODE", _Entity.LANG_CODE);
-                        else objCondition.LessThan(@"LANG_CODE", _Entity.LANG_CODE);
+                        Condition _Other = objCondition.NewCondition();
+                        Condition _Same = objCondition.NewCondition(); _Same.Equals(@"LANG_CODE", _Entity.LANG_CODE);
+                        if (!BOOL_ASCE) { _Other.GreaterThan(@"LANG_CODE", _Entity.LANG_CODE); _Same.GreaterThan(@"STATE_CODE", _Entity.STATE_CODE); }
+                        else            { _Other.LessThan(@"LANG_CODE", _Entity.LANG_CODE);    _Same.LessThan(@"STATE_CODE", _Entity.STATE_CODE); }
                         objRetrieveEntity.OrderBy(@"LANG_CODE", !BOOL_ASCE);
+                        objRetrieveEntity.OrderBy(@"STATE_CODE", !BOOL_ASCE);
                     }
                     break;
                 case "CANCEL":
                     {
                         objRetrieveEntity.OrderBy(@"LANG_CODE", BOOL_ASCE);
+                        objRetrieveEntity.OrderBy(@"STATE_CODE", BOOL_ASCE);
                     }
                     break;
                 case "LOOKUP":

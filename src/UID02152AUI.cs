@@ -73,9 +73,9 @@ namespace Ixlelin.UserPanel
                 _XEventArgs.Data["LOOKUP_DATA"] = _UID02152AV.ZZLookup;
                 _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "LANG_CODE";
                 _UID02152AV.ZZPanels["UID02152A", "lookup"] = _UID02152AV.ZZLookup;
-                // The column slot is given the lookup text, not a column name. ACTIVETAB later
-                // copies this value back into ZZWebOption.
-                _UID02152AV.ZZPanels["UID02152A", "column"] = _UID02152AV.ZZLookup;
+                // The column slot keeps the column searched, which ACTIVETAB later copies back
+                // into ZZWebOption.
+                _UID02152AV.ZZPanels["UID02152A", "column"] = "LANG_CODE";
             }
         }
         else if (cDefined_Code == "PICKUP")

@@ -286,7 +286,7 @@ namespace Ixlelin.UserPanel
 		   	   _WebOption.Add("ZZLOOKUP_ANY_COLUMN",_Captions.Caption(UID_CODE,"lbl_ZZLOOKUP_ANY_COLUMN"));
 		   	   
 		   	   _WebOption.STATUS_CODE       = "HIDDEN";
-               _WebOption.VIEW_STAGEU_CODE  = "HIDDEN";
+               _WebOption.VIEW_STATUS_CODE  = "HIDDEN";
 		   }
 		   
 		   // These option keys are the table-qualified column names. Render passes them straight

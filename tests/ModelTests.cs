@@ -75,7 +75,7 @@ namespace Ixlelin.Tests
         }
 
         [Fact]
-        public void FirstLastNextPrevAndCancelWalkTheLanguagesAndReportTheEnds()
+        public void FirstLastNextPrevAndCancelWalkTheRecordsAndReportTheEnds()
         {
             var model = Model();
             Assert.Equal("LANG_CODE:DataBlank", Codes(Retrieve(model, "FIRST")));
@@ -86,17 +86,20 @@ namespace Ixlelin.Tests
             State("CC", "3", "Three");
             Assert.Equal("AA", Retrieve(model, "FIRST").LANG_CODE);
             Assert.Equal("CC", Retrieve(model, "LAST").LANG_CODE);
-            Assert.Equal("CC", Retrieve(model, "NEXT", "BB").LANG_CODE);
-            Assert.Equal("LANG_CODE:DataEOF", Codes(Retrieve(model, "NEXT", "CC")));
-            Assert.Equal("AA", Retrieve(model, "PREV", "BB").LANG_CODE);
-            Assert.Equal("LANG_CODE:DataBOF", Codes(Retrieve(model, "PREV", "AA")));
+            Assert.Equal("CC", Retrieve(model, "NEXT", "BB", "2").LANG_CODE);
+            Assert.Equal("LANG_CODE:DataEOF", Codes(Retrieve(model, "NEXT", "CC", "3")));
+            Assert.Equal("AA", Retrieve(model, "PREV", "BB", "2").LANG_CODE);
+            Assert.Equal("LANG_CODE:DataBOF", Codes(Retrieve(model, "PREV", "AA", "1")));
             var cancelled = Retrieve(model, "CANCEL", "BB");
             Assert.Equal("AA|Verified", cancelled.LANG_CODE + "|" + cancelled.DATA_STATUS_CODE);
+            State("BB", "4", "Four");
+            Assert.Equal("4", Retrieve(model, "NEXT", "BB", "2").STATE_CODE);
+            Assert.Equal("4", Retrieve(model, "PREV", "CC", "3").STATE_CODE);
 
             Sql("insert into ZZSETTING values ('ZZOrderByAsc', 'NO')");
             Assert.Equal("CC", Retrieve(model, "FIRST").LANG_CODE);
-            Assert.Equal("AA", Retrieve(model, "NEXT", "BB").LANG_CODE);
-            Assert.Equal("CC", Retrieve(model, "PREV", "BB").LANG_CODE);
+            Assert.Equal("2", Retrieve(model, "NEXT", "BB", "4").STATE_CODE);
+            Assert.Equal("CC", Retrieve(model, "PREV", "BB", "4").LANG_CODE);
         }
 
         [Fact]
@@ -137,6 +140,9 @@ namespace Ixlelin.Tests
             var key = new Spliter(rows[1]["PK_DATA"]) { Separator = '|', Separatorb = '=', DecodeBase64 = true };
             key.Split();
             Assert.Equal("EN/TX", key["LANG_CODE"] + "/" + key["STATE_CODE"]);
+
+            for (int i = 0; i < 10; i++) State("DE", "S" + i, "Name " + i);
+            Assert.Equal(12, Model().Search(new XEventArgs { Top = 12 }, new UID02152AE()).Wxf.Rows.Count);
         }
 
         [Fact]

@@ -145,6 +145,10 @@ namespace Ixlelin.Tests
             Assert.Equal("EN/TX/Texas", Shown(html));
             Assert.Equal("texas", Field(html, "ZZLookup"));
             Assert.Equal(1, ListRows(html));
+
+            // A search with no column chosen looks in LANG_CODE, and the tab brings that column back.
+            Post("ZZEventArgs=RETRIEVE:LOOKUP&ZZEventStatus=VIEW&ZZLookup=FR", session: session);
+            Assert.Equal(1, ListRows(Page("ZZLiveBlock=LOCAL&ZZEventArgs=RETRIEVE:ACTIVETAB&ZZEventStatus=VIEW", session)));
         }
 
         [Fact]
