@@ -331,32 +331,32 @@ namespace Ixlelin.UserPanel
 
             _DataPermission.AccessCondition(objCondition);
 
-            List<ZUSTATEMEntity> _ZZLANGMs = Trans.RetrieveEntitys<ZUSTATEMEntity>(objRetrieveEntity);
+            List<ZUSTATEMEntity> _ZUSTATEMEntitys = Trans.RetrieveEntitys<ZUSTATEMEntity>(objRetrieveEntity);
 
-            ZZTrace.Debug(ZFILE_NAME, @"...123456...[" + _ZZLANGMs.Count);
+            ZZTrace.Debug(ZFILE_NAME, @"...123456...[" + _ZUSTATEMEntitys.Count);
 
-            if (_ZZLANGMs.Count == 0 && objEventArgs.UDEF_CODE == "NEXT")
+            if (_ZUSTATEMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "NEXT")
             {
                 _Entity.Exceptions.Add(new LogisticException(@"LANG_CODE", "DataEOF", "DataEOF"));
                 return _Entity;
             }
-            else if (_ZZLANGMs.Count == 0 && objEventArgs.UDEF_CODE == "PREV")
+            else if (_ZUSTATEMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "PREV")
             {
                 _Entity.Exceptions.Add(new LogisticException(@"LANG_CODE", "DataBOF", "DataBOF"));
                 return _Entity;
             }
-            else if (_ZZLANGMs.Count == 0 && (objEventArgs.UDEF_CODE == "FIRST" || objEventArgs.UDEF_CODE == "LAST"))
+            else if (_ZUSTATEMEntitys.Count == 0 && (objEventArgs.UDEF_CODE == "FIRST" || objEventArgs.UDEF_CODE == "LAST"))
             {
                 _Entity.Exceptions.Add(new LogisticException(@"LANG_CODE", "DataBlank", "DataBlank"));
                 return _Entity;
             }
-            else if (_ZZLANGMs.Count == 0 && objEventArgs.UDEF_CODE == "LOOKUP")
+            else if (_ZUSTATEMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "LOOKUP")
             {
             }
-            else if (_ZZLANGMs.Count == 0 && objEventArgs.UDEF_CODE == "ACTIVETAB")
+            else if (_ZUSTATEMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "ACTIVETAB")
             {
             }
-            else if (_ZZLANGMs.Count == 0)
+            else if (_ZUSTATEMEntitys.Count == 0)
             {
                 if (objEventArgs.UDEF_CODE == "CANCEL")
                 {
@@ -365,25 +365,25 @@ namespace Ixlelin.UserPanel
             }
             else
             {
-                ZUSTATEMEntity _ZZSTATEMEntity = _ZZLANGMs[0];
+                ZUSTATEMEntity _ZUSTATEMEntity = _ZUSTATEMEntitys[0];
 
                 ZZTrace.IXLELIN_DEBUG_LOG = true;
 
-                _Entity.LANG_CODE = _ZZSTATEMEntity.LANG_CODE;
-                _Entity.STATE_CODE = _ZZSTATEMEntity.STATE_CODE;
-                _Entity.STATE_NAME = _ZZSTATEMEntity.STATE_NAME;
-                _Entity.STATE_XREF = _ZZSTATEMEntity.STATE_XREF;
+                _Entity.LANG_CODE = _ZUSTATEMEntity.LANG_CODE;
+                _Entity.STATE_CODE = _ZUSTATEMEntity.STATE_CODE;
+                _Entity.STATE_NAME = _ZUSTATEMEntity.STATE_NAME;
+                _Entity.STATE_XREF = _ZUSTATEMEntity.STATE_XREF;
 
-                _Entity.UZADD_DATE = _Convert.ToDateTimeString(_ZZSTATEMEntity.ZADD_DATE);
-                _Entity.UZADD_USER = _ZZSTATEMEntity.ZADD_USER;
-                _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_ZZSTATEMEntity.ZCHG_DATE);
-                _Entity.UZCHG_USER = _ZZSTATEMEntity.ZCHG_USER;
-                _Entity.USECURITY_CODE1 = _ZZSTATEMEntity.ZSECURITY_CODE1;
-                _Entity.USECURITY_CODE2 = _ZZSTATEMEntity.ZSECURITY_CODE2;
-                _Entity.USECURITY_CODE3 = _ZZSTATEMEntity.ZSECURITY_CODE3;
-                _Entity.USECURITY_CODE4 = _ZZSTATEMEntity.ZSECURITY_CODE4;
-                _Entity.USECURITY_CODE5 = _ZZSTATEMEntity.ZSECURITY_CODE5;
-                _Entity.USECURITY_CODE6 = _ZZSTATEMEntity.ZSECURITY_CODE6;
+                _Entity.UZADD_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZADD_DATE);
+                _Entity.UZADD_USER = _ZUSTATEMEntity.ZADD_USER;
+                _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZCHG_DATE);
+                _Entity.UZCHG_USER = _ZUSTATEMEntity.ZCHG_USER;
+                _Entity.USECURITY_CODE1 = _ZUSTATEMEntity.ZSECURITY_CODE1;
+                _Entity.USECURITY_CODE2 = _ZUSTATEMEntity.ZSECURITY_CODE2;
+                _Entity.USECURITY_CODE3 = _ZUSTATEMEntity.ZSECURITY_CODE3;
+                _Entity.USECURITY_CODE4 = _ZUSTATEMEntity.ZSECURITY_CODE4;
+                _Entity.USECURITY_CODE5 = _ZUSTATEMEntity.ZSECURITY_CODE5;
+                _Entity.USECURITY_CODE6 = _ZUSTATEMEntity.ZSECURITY_CODE6;
 
                 _Entity.DATA_STATUS_CODE = "Verified";
             }
@@ -408,51 +408,51 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            ZUSTATEMEntity _Employee = new ZUSTATEMEntity();
+            ZUSTATEMEntity _ZUSTATEMEntity = new ZUSTATEMEntity();
             ZZHDKeyLib _ZZHDKeyLib = new ZZHDKeyLib(); _ZZHDKeyLib.Trans = Trans;
 
-            _Employee.LANG_CODE = _Entity.LANG_CODE;
-            _Employee.STATE_CODE = _Entity.STATE_CODE;
+            _ZUSTATEMEntity.LANG_CODE = _Entity.LANG_CODE;
+            _ZUSTATEMEntity.STATE_CODE = _Entity.STATE_CODE;
 
-            Trans.RetrieveEntity(_Employee);
+            Trans.RetrieveEntity(_ZUSTATEMEntity);
 
-            if (_Employee.Verified)
+            if (_ZUSTATEMEntity.Verified)
             {
                 _Entity.Exceptions.Add(new LogisticException(@"LANG_CODE", @"DataExist", _Entity.LANG_CODE));
                 return _Entity;
             }
 
-            _Employee.ZADD_DATE = DateTime.Now; _Employee.ZADD_USER = ZZLOGON_ID;
+            _ZUSTATEMEntity.ZADD_DATE = DateTime.Now; _ZUSTATEMEntity.ZADD_USER = ZZLOGON_ID;
 
             _DataPermission.TABLE_NAME = @"ZUSTATEM";
             _DataPermission.DataAccessRight();
 
-            _Employee.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
-            _Employee.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
-            _Employee.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
-            _Employee.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
-            _Employee.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
-            _Employee.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
+            _ZUSTATEMEntity.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
+            _ZUSTATEMEntity.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
+            _ZUSTATEMEntity.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
+            _ZUSTATEMEntity.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
+            _ZUSTATEMEntity.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
+            _ZUSTATEMEntity.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
             
-            _Employee.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
+            _ZUSTATEMEntity.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
 
-            _Entity.UZADD_DATE = _Convert.ToDateTimeString(_Employee.ZADD_DATE);
-            _Entity.UZADD_USER = _Employee.ZADD_USER;
-            _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_Employee.ZCHG_DATE);
-            _Entity.UZCHG_USER = _Employee.ZCHG_USER;
-            _Entity.USECURITY_CODE1 = _Employee.ZSECURITY_CODE1;
-            _Entity.USECURITY_CODE2 = _Employee.ZSECURITY_CODE2;
-            _Entity.USECURITY_CODE3 = _Employee.ZSECURITY_CODE3;
-            _Entity.USECURITY_CODE4 = _Employee.ZSECURITY_CODE4;
-            _Entity.USECURITY_CODE5 = _Employee.ZSECURITY_CODE5;
-            _Entity.USECURITY_CODE6 = _Employee.ZSECURITY_CODE6;
+            _Entity.UZADD_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZADD_DATE);
+            _Entity.UZADD_USER = _ZUSTATEMEntity.ZADD_USER;
+            _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZCHG_DATE);
+            _Entity.UZCHG_USER = _ZUSTATEMEntity.ZCHG_USER;
+            _Entity.USECURITY_CODE1 = _ZUSTATEMEntity.ZSECURITY_CODE1;
+            _Entity.USECURITY_CODE2 = _ZUSTATEMEntity.ZSECURITY_CODE2;
+            _Entity.USECURITY_CODE3 = _ZUSTATEMEntity.ZSECURITY_CODE3;
+            _Entity.USECURITY_CODE4 = _ZUSTATEMEntity.ZSECURITY_CODE4;
+            _Entity.USECURITY_CODE5 = _ZUSTATEMEntity.ZSECURITY_CODE5;
+            _Entity.USECURITY_CODE6 = _ZUSTATEMEntity.ZSECURITY_CODE6;
 
-            _Employee.LANG_CODE = _Entity.LANG_CODE;
-            _Employee.STATE_CODE = _Entity.STATE_CODE;
-            _Employee.STATE_NAME = _Entity.STATE_NAME;
-            _Employee.STATE_XREF = _Entity.STATE_XREF;
+            _ZUSTATEMEntity.LANG_CODE = _Entity.LANG_CODE;
+            _ZUSTATEMEntity.STATE_CODE = _Entity.STATE_CODE;
+            _ZUSTATEMEntity.STATE_NAME = _Entity.STATE_NAME;
+            _ZUSTATEMEntity.STATE_XREF = _Entity.STATE_XREF;
 
-            Trans.SaveChanges(_Employee);
+            Trans.SaveChanges(_ZUSTATEMEntity);
 
             _Entity.DATA_STATUS_CODE = "Verified";
 
@@ -498,27 +498,27 @@ namespace Ixlelin.UserPanel
 
             if (rObj != null)
             {
-                ZUSTATEMEntity _Employee = (ZUSTATEMEntity) rObj;
-                if (_Employee.Verified)
+                ZUSTATEMEntity _ZUSTATEMEntity = (ZUSTATEMEntity) rObj;
+                if (_ZUSTATEMEntity.Verified)
                 {
-                    _Employee.ZCHG_DATE = DateTime.Now; _Employee.ZCHG_USER = ZZLOGON_ID;
-                    _Employee.LANG_CODE = _Entity.LANG_CODE;
-                    _Employee.STATE_CODE = _Entity.STATE_CODE;
-                    _Employee.STATE_NAME = _Entity.STATE_NAME;
-                    _Employee.STATE_XREF = _Entity.STATE_XREF;
+                    _ZUSTATEMEntity.ZCHG_DATE = DateTime.Now; _ZUSTATEMEntity.ZCHG_USER = ZZLOGON_ID;
+                    _ZUSTATEMEntity.LANG_CODE = _Entity.LANG_CODE;
+                    _ZUSTATEMEntity.STATE_CODE = _Entity.STATE_CODE;
+                    _ZUSTATEMEntity.STATE_NAME = _Entity.STATE_NAME;
+                    _ZUSTATEMEntity.STATE_XREF = _Entity.STATE_XREF;
                     
-                    Trans.SaveChanges(_Employee);
+                    Trans.SaveChanges(_ZUSTATEMEntity);
 
-                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(_Employee.ZADD_DATE);
-                    _Entity.UZADD_USER = _Employee.ZADD_USER;
-                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_Employee.ZCHG_DATE);
-                    _Entity.UZCHG_USER = _Employee.ZCHG_USER;
-                    _Entity.USECURITY_CODE1 = _Employee.ZSECURITY_CODE1;
-                    _Entity.USECURITY_CODE2 = _Employee.ZSECURITY_CODE2;
-                    _Entity.USECURITY_CODE3 = _Employee.ZSECURITY_CODE3;
-                    _Entity.USECURITY_CODE4 = _Employee.ZSECURITY_CODE4;
-                    _Entity.USECURITY_CODE5 = _Employee.ZSECURITY_CODE5;
-                    _Entity.USECURITY_CODE6 = _Employee.ZSECURITY_CODE6;
+                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZADD_DATE);
+                    _Entity.UZADD_USER = _ZUSTATEMEntity.ZADD_USER;
+                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(_ZUSTATEMEntity.ZCHG_DATE);
+                    _Entity.UZCHG_USER = _ZUSTATEMEntity.ZCHG_USER;
+                    _Entity.USECURITY_CODE1 = _ZUSTATEMEntity.ZSECURITY_CODE1;
+                    _Entity.USECURITY_CODE2 = _ZUSTATEMEntity.ZSECURITY_CODE2;
+                    _Entity.USECURITY_CODE3 = _ZUSTATEMEntity.ZSECURITY_CODE3;
+                    _Entity.USECURITY_CODE4 = _ZUSTATEMEntity.ZSECURITY_CODE4;
+                    _Entity.USECURITY_CODE5 = _ZUSTATEMEntity.ZSECURITY_CODE5;
+                    _Entity.USECURITY_CODE6 = _ZUSTATEMEntity.ZSECURITY_CODE6;
 
                     _Entity.DATA_STATUS_CODE = "Verified";
                 }
