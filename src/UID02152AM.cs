@@ -165,7 +165,7 @@ namespace Ixlelin.UserPanel
 
             _Wxf.XDeclareFinal();
 
-            string PK_DATA; object _ColumnValue; AttributeMapping aMapping; int i;
+            string PK_DATA; object _ColumnValue; int i;
             ZZCOLUMN _ZZCOLUMN = new ZZCOLUMN(); _ZZCOLUMN.Trans = Trans;
 
             while (!_QueryRows.EOF)
@@ -175,15 +175,15 @@ namespace Ixlelin.UserPanel
                 i = 0;
                 foreach (AttributeMapping attMapping in objZZQLite.AttributeMappings)
                 {
-                    aMapping = attMapping; _ColumnValue = _QueryRows[i];
-                    _Wxf[aMapping.Name] = _ColumnValue;
+                    _ColumnValue = _QueryRows[i];
+                    _Wxf[attMapping.Name] = _ColumnValue;
 
-                    _ZZCOLUMN.getDefault(aMapping.TableName, aMapping.ColumnName);
+                    _ZZCOLUMN.getDefault(attMapping.TableName, attMapping.ColumnName);
 
                     if (_ZZCOLUMN.PK_COLUMN_BIT)
                     {
                         if (PK_DATA != @"") PK_DATA += "|";
-						PK_DATA += Framework.Util.ZZGeneral.Base64Encoder(aMapping.ColumnName + @"=" + _ColumnValue);
+						PK_DATA += Framework.Util.ZZGeneral.Base64Encoder(attMapping.ColumnName + @"=" + _ColumnValue);
                     }
                     i += 1;
                 }
@@ -205,8 +205,6 @@ namespace Ixlelin.UserPanel
                 _Entity.Exceptions.Add(new LogisticException(@"UID02152A", @"NotAccessRight", ""));
                 return _Entity;
             }
-
-            List<UID02152AE> _UID02152As = new List<UID02152AE>();
 
             CriteriaRetrieve  objRetrieveEntity = new CriteriaRetrieve(typeof(ZUSTATEMEntity));
                               objRetrieveEntity.Top = objEventArgs.Top;
@@ -409,7 +407,6 @@ namespace Ixlelin.UserPanel
             }
 
             ZUSTATEMEntity _ZUSTATEMEntity = new ZUSTATEMEntity();
-            ZZHDKeyLib _ZZHDKeyLib = new ZZHDKeyLib(); _ZZHDKeyLib.Trans = Trans;
 
             _ZUSTATEMEntity.LANG_CODE = _Entity.LANG_CODE;
             _ZUSTATEMEntity.STATE_CODE = _Entity.STATE_CODE;

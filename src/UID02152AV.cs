@@ -311,10 +311,6 @@ namespace Ixlelin.UserPanel
            
 
            //----- Access rights of CDF and Xwhere clause.  
-           XOption objXOption = new XOption();
-           objXOption.UID_CODE = UID_CODE;
-           objXOption.Trans = Trans;
-
            XDepend objXDepend;
 
            objXDepend = new XDepend();

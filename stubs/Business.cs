@@ -197,21 +197,10 @@ namespace Ixlelin.Framework.Business
             PK_COLUMN_BIT = Trans.Keys(table).Contains(column, StringComparer.OrdinalIgnoreCase);
         }
     }
-
-    public class ZZHDKeyLib
-    {
-        public StreamContext Trans { get; set; }
-    }
 }
 
 namespace Ixlelin.Framework
 {
-    public class XOption
-    {
-        public string UID_CODE { get; set; }
-        public StreamContext Trans { get; set; }
-    }
-
     /// <summary>The sign-in stand-in: live blocks of ZZLIVE; an unknown block gives empty values (no logon).</summary>
     public class XLiveManagement
     {
