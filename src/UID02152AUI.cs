@@ -34,7 +34,7 @@ namespace Ixlelin.UserPanel
         {
         _XEventArgs.UDEF_CODE = cDefined_Code;
 
-        UID02152AE ie_UID02152AB = _UID02152AV.Entity;
+        UID02152AE ie_UID02152AE = _UID02152AV.Entity;
 
         if (cDefined_Code == "LOOKUP")
         {
@@ -88,8 +88,8 @@ namespace Ixlelin.UserPanel
             oSpliter.Separatorb = '=';
             oSpliter.DecodeBase64 = true;
             oSpliter.Split();
-            ie_UID02152AB.LANG_CODE = oSpliter["LANG_CODE"];
-            ie_UID02152AB.STATE_CODE = oSpliter["STATE_CODE"];
+            ie_UID02152AE.LANG_CODE = oSpliter["LANG_CODE"];
+            ie_UID02152AE.STATE_CODE = oSpliter["STATE_CODE"];
         }
         else if (cDefined_Code == "ACTIVETAB")
         {
@@ -99,43 +99,43 @@ namespace Ixlelin.UserPanel
             // Restores what an earlier visit stored under the "UID02152A" panel keys, including
             // the last key pair, so switching tabs reloads the same record.
             oWebWxfPanel.VIEW_STATUS = _UID02152AV.ZZPanels.getVContexts("UID02152A", "view_status");
-            ie_UID02152AB.LANG_CODE = _UID02152AV.ZZPanels["UID02152A", "XLANG_CODE"];
-            ie_UID02152AB.STATE_CODE = _UID02152AV.ZZPanels["UID02152A", "XSTATE_CODE"];
+            ie_UID02152AE.LANG_CODE = _UID02152AV.ZZPanels["UID02152A", "XLANG_CODE"];
+            ie_UID02152AE.STATE_CODE = _UID02152AV.ZZPanels["UID02152A", "XSTATE_CODE"];
         }
 
         ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE1 ");
 
         // Every cDefined_Code reaches this call, including "NEXT" from OnDelete and any unmatched
         // code. For those, the entity key is left as the view currently holds it.
-        UID02152AE userView_ie_UID02152AB = _UID02152AM.Retrieves(_XEventArgs, ie_UID02152AB);
+        UID02152AE userView_ie_UID02152AE = _UID02152AM.Retrieves(_XEventArgs, ie_UID02152AE);
 
-        ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AB.DATA_STATUS_CODE);
+        ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AE.DATA_STATUS_CODE);
         
-        foreach (LogisticException e in userView_ie_UID02152AB.Exceptions)
+        foreach (LogisticException e in userView_ie_UID02152AE.Exceptions)
         {
             ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + e.Name + " - " + e.Logistic + " - " + e.Refx);
         }
         
-        ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AB.Exceptions.Count);
-        ZZTrace.Debug(ZFILE_NAME, userView_ie_UID02152AB.LANG_CODE);
-        ZZTrace.Debug(ZFILE_NAME, userView_ie_UID02152AB.STATE_CODE);
+        ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AE.Exceptions.Count);
+        ZZTrace.Debug(ZFILE_NAME, userView_ie_UID02152AE.LANG_CODE);
+        ZZTrace.Debug(ZFILE_NAME, userView_ie_UID02152AE.STATE_CODE);
 
         if (cDefined_Code == "LOOKUP")
         {
             // The view takes the result only when the record came back "Verified". Any other
             // status leaves the view's entity unchanged, but the exceptions are still passed on.
-            if (userView_ie_UID02152AB.DATA_STATUS_CODE == "Verified")
+            if (userView_ie_UID02152AE.DATA_STATUS_CODE == "Verified")
             {
-                _UID02152AV.Entity = userView_ie_UID02152AB;
+                _UID02152AV.Entity = userView_ie_UID02152AE;
                 _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                 _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
             }
         }
         else
         {
-            if (userView_ie_UID02152AB.DATA_STATUS_CODE == "Verified")
+            if (userView_ie_UID02152AE.DATA_STATUS_CODE == "Verified")
             {
-                _UID02152AV.Entity = userView_ie_UID02152AB;
+                _UID02152AV.Entity = userView_ie_UID02152AE;
                 _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                 _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
             }
@@ -143,85 +143,85 @@ namespace Ixlelin.UserPanel
 
         // Exceptions are replaced, not merged, so errors from an earlier step in the same request
         // are dropped here.
-        _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;	
+        _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;	
         }
 
 		public override void OnDefault()
 		{
-			UID02152AE userView_ie_UID02152AB = _UID02152AM.Default(_UID02152AV.Entity);
+			UID02152AE userView_ie_UID02152AE = _UID02152AM.Default(_UID02152AV.Entity);
 
-	       if (userView_ie_UID02152AB.Exceptions.Count == 0)
+	       if (userView_ie_UID02152AE.Exceptions.Count == 0)
 	        {
                // The commit comes before the view is updated. If Commit throws, Process rolls back
                // and the view keeps its old entity.
                Trans.Commit();
 
-               _UID02152AV.Entity = userView_ie_UID02152AB;
+               _UID02152AV.Entity = userView_ie_UID02152AE;
                _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
 	        }
 
-	       _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;
+	       _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;
 		}
 
 		public override void OnUpdate()
 		{
-	        UID02152AE userView_ie_UID02152AB = _UID02152AM.Update(_UID02152AV.Entity);
+	        UID02152AE userView_ie_UID02152AE = _UID02152AM.Update(_UID02152AV.Entity);
 
-            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AB.DATA_STATUS_CODE);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AE.DATA_STATUS_CODE);
 
-            foreach (LogisticException e in userView_ie_UID02152AB.Exceptions)
+            foreach (LogisticException e in userView_ie_UID02152AE.Exceptions)
             {
                 ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + e.Name + " - " + e.Logistic + " - " + e.Refx);
             }
 
-            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AB.Exceptions.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AE.Exceptions.Count);
 
-	       if (userView_ie_UID02152AB.Exceptions.Count == 0)
+	       if (userView_ie_UID02152AE.Exceptions.Count == 0)
 	        {
                 Trans.Commit();
 
-               _UID02152AV.Entity = userView_ie_UID02152AB;
+               _UID02152AV.Entity = userView_ie_UID02152AE;
                _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
 	        }
 
-	       _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;
+	       _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;
 		}
 
 
         public override void OnAddNew()
 		{
-	        UID02152AE userView_ie_UID02152AB = _UID02152AM.AddNew(_UID02152AV.Entity);
+	        UID02152AE userView_ie_UID02152AE = _UID02152AM.AddNew(_UID02152AV.Entity);
 
-            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AB.DATA_STATUS_CODE);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE2 " + userView_ie_UID02152AE.DATA_STATUS_CODE);
 
-            foreach (LogisticException e in userView_ie_UID02152AB.Exceptions)
+            foreach (LogisticException e in userView_ie_UID02152AE.Exceptions)
             {
                 ZZTrace.Debug(ZFILE_NAME, "...123456...Exceptions " + e.Name + " - " + e.Logistic + " - " + e.Refx);
             }
 
-            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AB.Exceptions.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...Count " + userView_ie_UID02152AE.Exceptions.Count);
 
-	       if (userView_ie_UID02152AB.Exceptions.Count == 0)
+	       if (userView_ie_UID02152AE.Exceptions.Count == 0)
 	        {
                 Trans.Commit();
 
-               _UID02152AV.Entity = userView_ie_UID02152AB;
+               _UID02152AV.Entity = userView_ie_UID02152AE;
                _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
 	        }
 
-	       _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;
+	       _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;
 		}
 
 		public override void OnDelete()
 		{
 	        // The model gets the view's entity directly, so the view shows whatever the model
 	        // changes in it, even when deletion fails.
-	        UID02152AE userView_ie_UID02152AB = _UID02152AM.Delete(_UID02152AV.Entity);
+	        UID02152AE userView_ie_UID02152AE = _UID02152AM.Delete(_UID02152AV.Entity);
 
-	        if (userView_ie_UID02152AB.Exceptions.Count == 0)
+	        if (userView_ie_UID02152AE.Exceptions.Count == 0)
 	        {
                 // After a successful delete, the record is re-read with "NEXT", so the view shows
                 // a following record instead of the deleted one.
@@ -235,7 +235,7 @@ namespace Ixlelin.UserPanel
 
 	       // This overwrites the exceptions OnRetrieve("NEXT") may have set, so only the delete's
 	       // own exceptions reach the view.
-	       _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;
+	       _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;
 		}
 
 		public override void OnUserDef(string cAction_Code, string cDefined_Code)
@@ -245,20 +245,20 @@ namespace Ixlelin.UserPanel
 	        _XEventArgs.STATUS_CODE = _UID02152AV.ZZVIEW_STATUS_CODE;
 	        _XEventArgs.Sender = "UID02152A";
 
-            UID02152AE userView_ie_UID02152AB = _UID02152AM.UserDefine(_XEventArgs, _UID02152AV.Entity);
+            UID02152AE userView_ie_UID02152AE = _UID02152AM.UserDefine(_XEventArgs, _UID02152AV.Entity);
 
 	        // Unlike the other handlers, this path never commits. Any writes from UserDefine are
 	        // kept only if base.Process or something it calls commits them before Close.
-	        if (userView_ie_UID02152AB.Exceptions.Count == 0)
+	        if (userView_ie_UID02152AE.Exceptions.Count == 0)
 	        {
-               _UID02152AV.Entity = userView_ie_UID02152AB;
+               _UID02152AV.Entity = userView_ie_UID02152AE;
                _UID02152AV.ZZVIEW_STATUS_CODE = _UID02152AV.ZZEventStatus;
                _UID02152AV.ZZVIEW_STAGEU_CODE = _UID02152AV.ZZEventStage;
 
                ZZTrace.Debug(ZFILE_NAME, cAction_Code + "," + cDefined_Code);
 	        }
 
-	       _UID02152AV.Exceptions = userView_ie_UID02152AB.Exceptions;
+	       _UID02152AV.Exceptions = userView_ie_UID02152AE.Exceptions;
 		}
 
 		public override void Process()
@@ -321,7 +321,6 @@ namespace Ixlelin.UserPanel
 			_UID02152AV.OnInit(objHttpContext);
 
 			// DbName must be copied here, because Process opens the transaction with it.
-			DbName = _UID02152AV.DbName;
 			DbName = _UID02152AV.DbName;
 			ZZEventArgs = _UID02152AV.ZZEventArgs;
 			ZZVIEW_STATUS_CODE = _UID02152AV.ZZVIEW_STATUS_CODE;
