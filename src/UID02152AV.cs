@@ -546,7 +546,7 @@ namespace Ixlelin.UserPanel
 			objZUSTATEM_XUID_CODE.NEW_LINE = true;
 			objZUSTATEM_XUID_CODE.Name = "Txt_ZUSTATEM_XUID_CODE";
 			objZUSTATEM_XUID_CODE.Caption = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
-			objZUSTATEM_XUID_CODE.Text = "UID02152A";
+			objZUSTATEM_XUID_CODE.Text = UID_CODE;
 			oXForm.AuthObject(objZUSTATEM_XUID_CODE);
 			
 		   _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
@@ -695,7 +695,7 @@ namespace Ixlelin.UserPanel
             // The window renders with the status data as updated above, including the written-back
             // view codes.
             oWindow.WindowsStatus = _STATUS_DATA;
-            oWindow.UID_CODE = "UID02152A";
+            oWindow.UID_CODE = UID_CODE;
             oWindow.Template = "";
             oWindow.Trans = Trans;
             oWindow.Exceptions = Exceptions;
